@@ -44,9 +44,9 @@ class CPPicture : System.IDisposable
 		
 	  m_strFileName = strFileName;
 	
-		// No backslash gives index 0, so the title is the whole name and the path is empty. For
-		// C:\Pics\a.bmp, index is 8, title a.bmp, path C:\Pics\ with trailing backslash.
-		int index = strFileName.LastIndexOf('\\') + 1;
+		// No directory separator gives index 0, so the title is the whole name and the path is
+		// empty. For C:\Pics\a.bmp, index is 8, title a.bmp, path C:\Pics\ with trailing separator.
+		int index = strFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
 	
 		m_strFileTitle = m_strFileName.Substring(index);
 		m_strFilePath  = m_strFileName.Substring(0, index);

@@ -100,14 +100,14 @@ class CSettings
 		System.IO.BinaryWriter	pWriter;
 		System.IO.FileStream	pStream;
 		
-		// The file sits beside the running program: everything before the last backslash of the
-		// entry assembly's path, plus the file name.
+		// The file sits beside the running program: everything before the last directory separator of
+		// the entry assembly's path, plus the file name.
 		string Path = Assembly.GetEntryAssembly().Location;
-		int index = Path.LastIndexOf( "\\" );
+		int index = Path.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
 
 		// Acquire the directory our application is in
 		String Directory = Path.Substring( 0, index );
-		Directory = Directory + "\\settings.dat";
+		Directory = Directory + System.IO.Path.DirectorySeparatorChar + "settings.dat";
 
 		// Open file for creation, write etc. etc.
 		pStream = File.Open( Directory, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Write );
@@ -142,11 +142,11 @@ class CSettings
 		System.IO.FileStream	pStream;
 
 		string Path = Assembly.GetEntryAssembly().Location;
-		int index = Path.LastIndexOf( "\\" );
+		int index = Path.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
 
 		// The directory our application is in
 		String Directory = Path.Substring( 0, index );
-		Directory = Directory + "\\settings.dat";
+		Directory = Directory + System.IO.Path.DirectorySeparatorChar + "settings.dat";
 
 		pStream = null;
 
@@ -192,11 +192,11 @@ class CSettings
 		System.IO.FileStream	pStream;
 
 		string Path = Assembly.GetEntryAssembly().Location;
-		int index = Path.LastIndexOf( "\\" );
+		int index = Path.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
 
 		// Acquire the directory our application is in
 		String Directory = Path.Substring( 0, index );
-		Directory = Directory + "\\collection.dat";
+		Directory = Directory + System.IO.Path.DirectorySeparatorChar + "collection.dat";
 
 
 		// An empty list writes nothing and reports success, so a collection.dat from an earlier
@@ -257,11 +257,11 @@ class CSettings
 		System.IO.FileStream	pStream;
 
 		string Path = Assembly.GetEntryAssembly().Location;
-		int index = Path.LastIndexOf( "\\" );
+		int index = Path.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
 
 		// The directory our application is in
 		String Directory = Path.Substring( 0, index );
-		Directory = Directory + "\\collection.dat";
+		Directory = Directory + System.IO.Path.DirectorySeparatorChar + "collection.dat";
 
 		pStream = null;
 
@@ -335,11 +335,11 @@ class CSettings
 	public static bool DeleteCollection()
 	{
 		string Path = Assembly.GetEntryAssembly().Location;
-		int index = Path.LastIndexOf( "\\" );
+		int index = Path.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
 
 		// The directory our application is in
 		String Directory = Path.Substring( 0, index );
-		Directory = Directory + "\\collection.dat";
+		Directory = Directory + System.IO.Path.DirectorySeparatorChar + "collection.dat";
 
 		// File.Delete does not throw when the file is absent, so a missing collection still
 		// reports true.

@@ -712,8 +712,8 @@ namespace Cyclone
             bool allUsed = false;
             // The output file sits in the executable's folder and is overwritten on every change,
             // so only one converted copy ever exists.
-            int slash = Assembly.GetEntryAssembly().Location.LastIndexOf(@"\");
-            string wallpaperPath = Assembly.GetEntryAssembly().Location.Substring(0, slash) + @"\wallpaper.bmp";
+            int slash = Assembly.GetEntryAssembly().Location.LastIndexOf(Path.DirectorySeparatorChar);
+            string wallpaperPath = Assembly.GetEntryAssembly().Location.Substring(0, slash + 1) + "wallpaper.bmp";
             ResourceManager manager = new ResourceManager("Cyclone.Adds", Assembly.GetEntryAssembly());
             // Random mode resets the whole collection to unused before drawing once every picture
             // has been used. Each reset counts as one loop in m_dwLoops.
@@ -948,7 +948,7 @@ namespace Cyclone
             // m_bStartup is set from outside the form; in that case the window starts hidden.
             if (this.m_bStartup)
             {
-                this.Hide();
+                this.BeginInvoke(new MethodInvoker(this.Hide));
             }
             this.chkTray.Checked = this.m_Settings.m_bTray;
             this.chkStartup.Checked = this.m_Settings.m_bAutoStartup;
@@ -1625,8 +1625,8 @@ namespace Cyclone
             Assembly entryAssembly;
             RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop", true);
             entryAssembly = Assembly.GetEntryAssembly();
-            int slash = entryAssembly.Location.LastIndexOf(@"\");
-            string wallpaperPath = entryAssembly.Location.Substring(0, slash) + @"\wallpaper.bmp";
+            int slash = entryAssembly.Location.LastIndexOf(Path.DirectorySeparatorChar);
+            string wallpaperPath = entryAssembly.Location.Substring(0, slash + 1) + "wallpaper.bmp";
             CPPicture tag = (CPPicture)this.lstImages.Items[this.lstImages.SelectedIndices[0]].Tag;
             this.m_dwCurrentWallpaper = (uint)this.lstImages.SelectedIndices[0];
             ResourceManager manager = new ResourceManager("Cyclone.Adds", Assembly.GetEntryAssembly());
