@@ -31,8 +31,16 @@ class CPPicture : System.IDisposable
 	
 	public System.Boolean LoadPicture(System.String strFileName)
 	{	
-		// Throws if the file cannot be opened as an image, rather than returning false.
-		Bitmap tBitmap = new System.Drawing.Bitmap(strFileName);
+		// A file that cannot be opened as an image is not a picture.
+		Bitmap tBitmap;
+		try
+		{
+			tBitmap = new System.Drawing.Bitmap(strFileName);
+		}
+		catch (System.ArgumentException)
+		{
+			return false;
+		}
 		
 		if ( tBitmap.Width == 0 )
 			return false;

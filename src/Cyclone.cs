@@ -199,10 +199,9 @@ class CSettings
 		Directory = Directory + System.IO.Path.DirectorySeparatorChar + "collection.dat";
 
 
-		// An empty list writes nothing and reports success, so a collection.dat from an earlier
-		// save stays in place.
+		// An empty list removes collection.dat, so a cleared collection stays cleared.
 		if  ( pArray.Length == 0 )
-			return true;
+			return DeleteCollection();
 
 
 		// Open file for creation, write etc. etc.

@@ -736,7 +736,7 @@ namespace Cyclone
                     }
                     this.m_dwLoops++;
                 }
-                index = this.m_pRandom.Next(this.lstImages.Items.Count - 1);
+                index = this.m_pRandom.Next(this.lstImages.Items.Count);
                 int attempts = 0;
                 // Redrawing is capped at 300 tries per picture. For example, with 10 pictures the
                 // loop gives up after 3000 draws and takes the first unused picture in list order.
@@ -748,7 +748,7 @@ namespace Cyclone
                 {
                     while (true)
                     {
-                        index = this.m_pRandom.Next(this.lstImages.Items.Count - 1);
+                        index = this.m_pRandom.Next(this.lstImages.Items.Count);
                         attempts++;
                         if (attempts >= maxAttempts)
                         {
@@ -778,6 +778,12 @@ namespace Cyclone
             }
             else
             {
+                // A stored position past the end (after pictures were removed) starts again at 0.
+                if (this.m_dwCurrentWallpaper >= this.lstImages.Items.Count)
+                {
+                    this.m_dwCurrentWallpaper = 0;
+                    this.m_dwLoops++;
+                }
                 // Sequential mode starts from the stored position and walks forward past used
                 // pictures, wrapping from the last item to 0. When every picture is used, all are
                 // reset to unused and a loop is counted, which ends the walk at the current
@@ -807,13 +813,6 @@ namespace Cyclone
                 }
                 ((CPPicture)this.lstImages.Items[(int)this.m_dwCurrentWallpaper].Tag).SetUsed(true);
                 this.lstImages.Items[(int)this.m_dwCurrentWallpaper].SubItems[2].Text = manager.GetString("Used");
-                // After the wrap inside the walk the index is already below Count here, so this
-                // block only acts if the stored position was out of range.
-                if (this.m_dwCurrentWallpaper >= this.lstImages.Items.Count)
-                {
-                    this.m_dwCurrentWallpaper = 0;
-                    this.m_dwLoops++;
-                }
             }
             Bitmap data = new Bitmap(((CPPicture)this.lstImages.Items[(int)this.m_dwCurrentWallpaper].Tag).GetFileName());
             Rectangle bounds = Screen.PrimaryScreen.Bounds;
@@ -966,7 +965,7 @@ namespace Cyclone
             this.lstImages.Items.Clear();
             CPPicture[] picv = CSettings.LoadCollection();
              if (picv != null)
-                for (int i = 0; i < picv.Length-1; i++)
+                for (int i = 0; i < picv.Length; i++)
                 {
                     itmp = picv[i];
                     item = this.lstImages.Items.Add(itmp.GetFileTitle());
