@@ -32,12 +32,10 @@ public class CollectionTests
     {
         Program.Picture("folder/a.jpg");
         Program.Picture("folder/b.png");
+        Program.Picture("folder/f.dat");
+        Program.Picture("folder/g.exif");
         Program.Picture("folder/sub/c.jpg");
-        File.Copy(Program.Picture("folder/sub/d.jpg"), Path.Combine(Program.Pictures, "folder/sub/e.exif"), true);
-        File.Copy(Program.Picture("folder/f.jpg"), Path.Combine(Program.Pictures, "folder/f.dat"), true);
-        File.Copy(Program.Picture("folder/g.jpg"), Path.Combine(Program.Pictures, "folder/g.exif"), true);
-        File.Delete(Path.Combine(Program.Pictures, "folder/f.jpg"));
-        File.Delete(Path.Combine(Program.Pictures, "folder/g.jpg"));
+        Program.Picture("folder/sub/e.exif");
         frmMain form = Program.Open();
         Program.Control<FolderBrowserDialog>(form, "dlgFolder").SelectedPath = Path.Combine(Program.Pictures, "folder");
 
@@ -46,7 +44,7 @@ public class CollectionTests
 
         Program.Call(form, "btnClear_Click");
         Program.Answer("OK", () => Program.Call(form, "btnAddSub_Click"));
-        Assert.Equal(new[] { "a.jpg", "b.png", "c.jpg", "d.jpg", "e.exif", "g.exif" }, Titles(form));
+        Assert.Equal(new[] { "a.jpg", "b.png", "c.jpg", "e.exif", "g.exif" }, Titles(form));
         form.Dispose();
     }
 
@@ -94,9 +92,11 @@ public class CollectionTests
         Assert.Equal(1, style.SelectedIndex);
 
         style.SelectedIndex = 3;
-        Assert.All(Program.List(form).Items.Cast<ListViewItem>(), i => Assert.Equal("Tiled", i.SubItems[1].Text));
-        Assert.All(pictures, p => Assert.Equal(CPPicture.WallpaperStyle.Tiled,
-            ((CPPicture)Program.List(form).Items[0].Tag).GetStyle()));
+        Assert.All(Program.List(form).Items.Cast<ListViewItem>(), i =>
+        {
+            Assert.Equal("Tiled", i.SubItems[1].Text);
+            Assert.Equal(CPPicture.WallpaperStyle.Tiled, ((CPPicture)i.Tag).GetStyle());
+        });
         form.Dispose();
     }
 

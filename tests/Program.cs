@@ -27,13 +27,16 @@ static class Program
 
     public static string File(string name) => Path.Combine(Dir, name);
 
-    // Deletes the files that the program keeps beside Cyclone.exe; the first call starts Main once.
+    // Deletes the files that the program keeps beside Cyclone.exe and the pictures of the last
+    // test; the first call starts Main once.
     public static void Reset()
     {
         if (Assembly.GetEntryAssembly() == null)
             Run(null);
         foreach (string name in new[] { "settings.dat", "collection.dat", "wallpaper.bmp" })
             System.IO.File.Delete(File(name));
+        if (Directory.Exists(Pictures))
+            Directory.Delete(Pictures, true);
         Thread.CurrentThread.CurrentUICulture = new CultureInfo("en");
         failure = null;
     }
