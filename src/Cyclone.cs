@@ -100,8 +100,8 @@ class CSettings
 		System.IO.BinaryWriter	pWriter;
 		System.IO.FileStream	pStream;
 		
-		// The file sits beside the running program: everything before the last directory separator of
-		// the entry assembly's path, plus the file name.
+		// The file sits beside the running program: everything before the last directory
+		// separator of the entry assembly's path, plus the file name.
 		string Path = Assembly.GetEntryAssembly().Location;
 		int index = Path.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
 
