@@ -81,6 +81,8 @@ public class StartTests
         Assert.False(form.Visible);
         Assert.True(System.IO.File.Exists(Program.File("settings.dat")));
         Assert.Single(CSettings.LoadCollection());
+        Assert.False(Program.Control<NotifyIcon>(form, "NIcon").Visible);
+        Assert.True(Program.Saved().m_bTray);
     }
 
     [Fact]

@@ -1062,6 +1062,8 @@ namespace Cyclone
                 collectpic[i] = (CPPicture)lstImages.Items[i].Tag;
             }
             CSettings.SaveCollection(collectpic);
+            // The icon leaves the tray here, while the display is still there; m_bTray is kept.
+            this.NIcon.Visible = false;
         }
 
         private void btnAddPictures_Click(object sender, EventArgs e)
