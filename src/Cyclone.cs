@@ -154,7 +154,7 @@ class CSettings
 		try
 		{
 			// Only a missing file is caught and reported as false. A short or corrupt file makes a
-			// ReadXxx call throw to the caller.
+			// ReadXxx call throw to the caller, after the file is closed.
 			pStream = File.Open( Directory, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None );
 		}
 		catch( System.IO.FileNotFoundException )
@@ -167,18 +167,23 @@ class CSettings
 		pReader = new System.IO.BinaryReader( pStream );
 
 		// This must read in the same order and with the same types as WriteSettings.
-		bRandom				= pReader.ReadBoolean();
-		bAtStartup			= pReader.ReadBoolean();
-		bTray				= pReader.ReadBoolean();
-		bAutoStartup		= pReader.ReadBoolean();
-		bResample			= pReader.ReadBoolean();
-		dwTime				= pReader.ReadInt32();
-		dwUnits				= pReader.ReadInt32();
-		qwCurrentTime		= pReader.ReadUInt64();
-		dwCurrentWallpaper	= pReader.ReadInt32();
-		dwLanguage			= pReader.ReadInt32();
-
-		pReader.Close();
+		try
+		{
+			bRandom				= pReader.ReadBoolean();
+			bAtStartup			= pReader.ReadBoolean();
+			bTray				= pReader.ReadBoolean();
+			bAutoStartup		= pReader.ReadBoolean();
+			bResample			= pReader.ReadBoolean();
+			dwTime				= pReader.ReadInt32();
+			dwUnits				= pReader.ReadInt32();
+			qwCurrentTime		= pReader.ReadUInt64();
+			dwCurrentWallpaper	= pReader.ReadInt32();
+			dwLanguage			= pReader.ReadInt32();
+		}
+		finally
+		{
+			pReader.Close();
+		}
 		pReader = null;
 		pStream = null;
 
@@ -287,42 +292,48 @@ class CSettings
 			return null;
 		}
 
-		// Get count
-		CPPicture[] pArray = new CPPicture[ pReader.ReadInt32()];
-
-		// Are we reading any pictures
-		int dwCount = pArray.Length;
-
-		if  ( dwCount == 0 )
-			return null;
-
-		// Load each row of picture information
-		for( int n = 0; n < pArray.Length; n++ )
+		CPPicture[] pArray;
+		try
 		{
-			CPPicture pPicture = new CPPicture();
-			pArray[n] = pPicture;
+			// Get count
+			pArray = new CPPicture[ pReader.ReadInt32()];
 
-			// These three ints must still be read to reach the flag, style and strings that
-			// follow.
-			int dwInitialNameLength		= pReader.ReadInt32();
-			int dwInitialPathLength		= pReader.ReadInt32();
-			int dwInitialTitleLength	= pReader.ReadInt32();
+			// Are we reading any pictures
+			int dwCount = pArray.Length;
 
-			pPicture.SetUsed( pReader.ReadBoolean() );
-			pPicture.SetStyle( (CPPicture.WallpaperStyle)pReader.ReadInt32() );
+			if  ( dwCount == 0 )
+				return null;
 
-			String strName = pReader.ReadString();
-			String strPath = pReader.ReadString();
-			String strTitle = pReader.ReadString();
+			// Load each row of picture information
+			for( int n = 0; n < pArray.Length; n++ )
+			{
+				CPPicture pPicture = new CPPicture();
+				pArray[n] = pPicture;
 
-			// Setting the title before the path is fine here, because the read order above is what
-			// has to match the file.
-			pPicture.SetFileName( strName );
-			pPicture.SetFileTitle( strTitle );
-			pPicture.SetFilePath( strPath );
+				// These three ints must still be read to reach the flag, style and strings that
+				// follow.
+				int dwInitialNameLength		= pReader.ReadInt32();
+				int dwInitialPathLength		= pReader.ReadInt32();
+				int dwInitialTitleLength	= pReader.ReadInt32();
+
+				pPicture.SetUsed( pReader.ReadBoolean() );
+				pPicture.SetStyle( (CPPicture.WallpaperStyle)pReader.ReadInt32() );
+
+				String strName = pReader.ReadString();
+				String strPath = pReader.ReadString();
+				String strTitle = pReader.ReadString();
+
+				// Setting the title before the path is fine here, because the read order above is
+				// what has to match the file.
+				pPicture.SetFileName( strName );
+				pPicture.SetFileTitle( strTitle );
+				pPicture.SetFilePath( strPath );
+			}
 		}
-
-		pReader.Close();
+		finally
+		{
+			pReader.Close();
+		}
 		pReader = null;
 		pStream = null;
 
