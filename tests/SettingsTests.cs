@@ -60,6 +60,21 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ApplyKeepsTheIntervalInForceWhenTheTextIsNotANumber()
+    {
+        frmMain form = Program.Open();
+        Program.Control<TextBox>(form, "txtTiming").Text = "";
+        Program.Control<ComboBox>(form, "cmbTimingUnits").SelectedIndex = 2;
+
+        Program.Call(form, "btnApply_Click");
+
+        Assert.Equal(7200ul, Program.Get(form, "m_qwEveryXSec"));
+        Assert.Equal("2", Program.Control<TextBox>(form, "txtTiming").Text);
+        Assert.Equal(0, Program.Control<ComboBox>(form, "cmbTimingUnits").SelectedIndex);
+        form.Dispose();
+    }
+
+    [Fact]
     public void TheTrayIconFollowsItsBoxAndIsSaved()
     {
         frmMain form = Program.Open();

@@ -106,6 +106,28 @@ public class WallpaperTests
     }
 
     [Fact]
+    public void APictureWhoseFileIsGoneIsPassedByOnTheTimerAndShowsNoThumbnailNorChangesNow()
+    {
+        CPPicture[] pictures = Program.Collection("gone/a.jpg", "gone/b.jpg");
+        System.IO.File.Delete(pictures[0].GetFileName());
+        frmMain form = Program.Open();
+
+        form.ChangeWallpaper();
+        Assert.False(System.IO.File.Exists(Program.File("wallpaper.bmp")));
+        form.ChangeWallpaper();
+        Assert.True(System.IO.File.Exists(Program.File("wallpaper.bmp")));
+        Assert.Equal(new[] { "Used", "Used" }, Used(form));
+
+        System.IO.File.Delete(Program.File("wallpaper.bmp"));
+        Program.Select(form, 1);
+        Program.Select(form, 0);
+        Assert.Null(Program.Control<PictureBox>(form, "pbxThumb").Image);
+        Program.Call(form, "changeNowToolStripMenuItem_Click");
+        Assert.False(System.IO.File.Exists(Program.File("wallpaper.bmp")));
+        form.Dispose();
+    }
+
+    [Fact]
     public void APictureWiderThanTheScreenIsResampledOnlyWhenResampleIsOn()
     {
         int screen = Screen.PrimaryScreen.Bounds.Width;

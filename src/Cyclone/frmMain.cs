@@ -814,7 +814,17 @@ namespace Cyclone
                 ((CPPicture)this.lstImages.Items[(int)this.m_dwCurrentWallpaper].Tag).SetUsed(true);
                 this.lstImages.Items[(int)this.m_dwCurrentWallpaper].SubItems[2].Text = manager.GetString("Used");
             }
-            Bitmap data = new Bitmap(((CPPicture)this.lstImages.Items[(int)this.m_dwCurrentWallpaper].Tag).GetFileName());
+            // A picture whose file was moved or deleted is not applied; it stays marked as used,
+            // so the next change passes it by.
+            Bitmap data;
+            try
+            {
+                data = new Bitmap(((CPPicture)this.lstImages.Items[(int)this.m_dwCurrentWallpaper].Tag).GetFileName());
+            }
+            catch (ArgumentException)
+            {
+                return;
+            }
             Rectangle bounds = Screen.PrimaryScreen.Bounds;
             // Resampling only happens when the option is on and the picture is wider than the
             // primary screen. The height keeps the aspect ratio; for example, 3840x2160 on a
@@ -1145,7 +1155,17 @@ namespace Cyclone
                         image.Dispose();
                     }
                 }
-                Bitmap original = new Bitmap(((CPPicture)this.lstImages.SelectedItems[0].Tag).GetFileName());
+                // A picture whose file was moved or deleted shows no thumbnail.
+                Bitmap original;
+                try
+                {
+                    original = new Bitmap(((CPPicture)this.lstImages.SelectedItems[0].Tag).GetFileName());
+                }
+                catch (ArgumentException)
+                {
+                    this.pbxThumb.Image = null;
+                    return;
+                }
                 float width = Convert.ToSingle(original.Width);
                 float ratio = (float)(width / Convert.ToSingle(original.Height));
                 // The thumbnail is 128 pixels wide and keeps the aspect ratio; for example,
@@ -1205,7 +1225,7 @@ namespace Cyclone
             }
             else
             {
-                key.DeleteValue("Cyclone");
+                key.DeleteValue("Cyclone", false);
             }
             key.Close();
             m_Settings.m_bAutoStartup = this.chkStartup.Checked;
@@ -1253,6 +1273,15 @@ namespace Cyclone
         /// </summary>
         private void btnApply_Click(object sender, EventArgs e)
         {
+            int dwTime;
+            // Text that is not a whole number is not applied: the box shows the interval in force
+            // again.
+            if (!int.TryParse(this.txtTiming.Text, out dwTime))
+            {
+                this.txtTiming.Text = Convert.ToString(this.m_Settings.m_dwTime, 10);
+                this.cmbTimingUnits.SelectedIndex = this.m_Settings.m_dwUnits;
+                return;
+            }
             if (this.cmbTimingUnits.SelectedIndex == 0)
             {
                 this.m_qwEveryXSec = (ulong)(Convert.ToInt64(this.txtTiming.Text) * 3600L);
@@ -1624,7 +1653,6 @@ namespace Cyclone
                 return;
             }
             Assembly entryAssembly;
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop", true);
             entryAssembly = Assembly.GetEntryAssembly();
             int slash = entryAssembly.Location.LastIndexOf(Path.DirectorySeparatorChar);
             string wallpaperPath = entryAssembly.Location.Substring(0, slash + 1) + "wallpaper.bmp";
@@ -1633,7 +1661,15 @@ namespace Cyclone
             ResourceManager manager = new ResourceManager("Cyclone.Adds", Assembly.GetEntryAssembly());
             tag.SetUsed(true);
             this.lstImages.Items[this.lstImages.SelectedIndices[0]].SubItems[2].Text = manager.GetString("Used");
-            Bitmap data = new Bitmap(((CPPicture)this.lstImages.Items[(int)this.m_dwCurrentWallpaper].Tag).GetFileName());
+            Bitmap data;
+            try
+            {
+                data = new Bitmap(((CPPicture)this.lstImages.Items[(int)this.m_dwCurrentWallpaper].Tag).GetFileName());
+            }
+            catch (ArgumentException)
+            {
+                return;
+            }
             Rectangle bounds = Screen.PrimaryScreen.Bounds;
             if ((bounds.Width < data.Width) && this.chkResample.Checked)
             {
@@ -1658,6 +1694,7 @@ namespace Cyclone
             {
                 data.Dispose();
             }
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop", true);
             switch (tag.GetStyle())
             {
                 case CPPicture.WallpaperStyle.Tiled:
