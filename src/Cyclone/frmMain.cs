@@ -1284,17 +1284,17 @@ namespace Cyclone
             }
             if (this.cmbTimingUnits.SelectedIndex == 0)
             {
-                this.m_qwEveryXSec = (ulong)(Convert.ToInt64(this.txtTiming.Text) * 3600L);
+                this.m_qwEveryXSec = (ulong)(dwTime * 3600L);
             }
             else if (this.cmbTimingUnits.SelectedIndex == 1)
             {
-                this.m_qwEveryXSec = (ulong)(Convert.ToInt64(this.txtTiming.Text) * 60L);
+                this.m_qwEveryXSec = (ulong)(dwTime * 60L);
             }
             else
             {
-                this.m_qwEveryXSec = (ulong)Convert.ToInt64(this.txtTiming.Text);
+                this.m_qwEveryXSec = (ulong)dwTime;
             }
-            m_Settings.m_dwTime = Convert.ToInt32(this.txtTiming.Text);
+            m_Settings.m_dwTime = dwTime;
             m_Settings.m_dwUnits = this.cmbTimingUnits.SelectedIndex;
 
             m_Settings.WriteSettings();
