@@ -879,10 +879,8 @@ namespace Cyclone
                     break;
             }
             key.Close();
-            // 20 is the same value as SPI_SETDESKWALLPAPER. 3 is SPIF_UPDATEINIFILE (1) OR
-            // SPIF_SENDWININICHANGE (2): the change is stored in the profile and broadcast to
-            // running programs.
-            Module1.SystemParametersInfo(20, 0, wallpaperPath, 3);
+            // The change is stored in the profile and broadcast to running programs.
+            Module1.SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, wallpaperPath, SPIF_UPDATEINIFILE | SPIF_SENDWININICHANGE);
         }
         
         private void btnExit_Click(object sender, EventArgs e)
@@ -1713,7 +1711,7 @@ namespace Cyclone
                     break;
             }
             key.Close();
-            Module1.SystemParametersInfo(20, 0, wallpaperPath, 3);
+            Module1.SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, wallpaperPath, SPIF_UPDATEINIFILE | SPIF_SENDWININICHANGE);
             m_qwCurrentTimer = 0;
         }
 
