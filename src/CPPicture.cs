@@ -46,7 +46,7 @@ class CPPicture : System.IDisposable
 			return false;
 		
 		if ( tBitmap != null )
-			((System.IDisposable)tBitmap).Dispose();
+			tBitmap.Dispose();
 		
 		m_strFileTitle = strFileName;
 		

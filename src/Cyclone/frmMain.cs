@@ -833,8 +833,8 @@ namespace Cyclone
             if ((bounds.Width < data.Width) && this.chkResample.Checked)
             {
                 float width = data.Width;
-                float ratio = (float)(width / ((float)data.Height));
-                int height = (int)(((float)bounds.Width) / ratio);
+                float ratio = width / data.Height;
+                int height = (int)(bounds.Width / ratio);
                 Size newSize = new Size();
                 newSize.Width = bounds.Width;
                 newSize.Height = height;
@@ -1165,7 +1165,7 @@ namespace Cyclone
                     return;
                 }
                 float width = Convert.ToSingle(original.Width);
-                float ratio = (float)(width / Convert.ToSingle(original.Height));
+                float ratio = width / Convert.ToSingle(original.Height);
                 // The thumbnail is 128 pixels wide and keeps the aspect ratio; for example,
                 // 1600x1200 gives a height of 96. Only the first selected picture is previewed.
                 Bitmap thumbnail = new Bitmap(original, 128, (int)(128f / ratio));
@@ -1672,8 +1672,8 @@ namespace Cyclone
             if ((bounds.Width < data.Width) && this.chkResample.Checked)
             {
                 float width = data.Width;
-                float ratio = (float)(width / ((float)data.Height));
-                int height = (int)(((float)bounds.Width) / ratio);
+                float ratio = width / data.Height;
+                int height = (int)(bounds.Width / ratio);
                 Size newSize = new Size();
                 newSize.Width = bounds.Width;
                 newSize.Height = height;
