@@ -1147,11 +1147,7 @@ namespace Cyclone
                 // creates a new bitmap.
                 if (this.pbxThumb.Image != null)
                 {
-                    IDisposable image = this.pbxThumb.Image;
-                    if (image != null)
-                    {
-                        image.Dispose();
-                    }
+                    this.pbxThumb.Image.Dispose();
                 }
                 // A picture whose file was moved or deleted shows no thumbnail.
                 Bitmap original;
@@ -1209,14 +1205,11 @@ namespace Cyclone
 
         private void chkStartup_CheckedChanged(object sender, EventArgs e)
         {
-            Assembly entryAssembly;
             // The logon entry runs the executable with " /startup" appended. It is stored as the
             // "Cyclone" value under the user's Run key and deleted when the option is switched
             // off.
             RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
-            entryAssembly = Assembly.GetEntryAssembly();
-            string location = entryAssembly.Location;
-            location = location + " /startup";
+            string location = Assembly.GetEntryAssembly().Location + " /startup";
             if (this.chkStartup.Checked)
             {
                 key.SetValue("Cyclone", location);
@@ -1571,65 +1564,44 @@ namespace Cyclone
             switch (this.cmbHelp.SelectedIndex)
             {
                 case 0:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Collection"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Collection"));
                     break;
-                }
+
                 case 1:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_AddWallpaper"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_AddWallpaper"));
                     break;
-                }
+
                 case 2:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_AddFolder"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_AddFolder"));
                     break;
-                }
+
                 case 3:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_AddSubFolder"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_AddSubFolder"));
                     break;
-                }
+
                 case 4:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_RemoveSelected"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_RemoveSelected"));
                     break;
-                }
+
                 case 5:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_WCI"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_WCI"));
                     break;
-                }
+
                 case 6:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Style"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Style"));
                     break;
-                }
+
                 case 7:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Used"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Used"));
                     break;
-                }
+
                 case 8:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Timing"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Timing"));
                     break;
-                }
+
                 case 9:
-                {
-                    object[] args = new object[0];
-                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Settings"), args);
+                    this.rxtHelp.Text = string.Format((string)manager.GetObject("FAQ_Settings"));
                     break;
-                }
             }
         }
 
@@ -1650,8 +1622,7 @@ namespace Cyclone
             {
                 return;
             }
-            Assembly entryAssembly;
-            entryAssembly = Assembly.GetEntryAssembly();
+            Assembly entryAssembly = Assembly.GetEntryAssembly();
             int slash = entryAssembly.Location.LastIndexOf(Path.DirectorySeparatorChar);
             string wallpaperPath = entryAssembly.Location.Substring(0, slash + 1) + "wallpaper.bmp";
             CPPicture tag = (CPPicture)this.lstImages.Items[this.lstImages.SelectedIndices[0]].Tag;
