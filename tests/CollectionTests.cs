@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Cyclone;
 using Xunit;
 
-// J3-J10, J12: the collection on the Collections tab.
+// The collection on the Collections tab.
 public class CollectionTests
 {
     public CollectionTests() => Program.Reset();

@@ -5,7 +5,7 @@ using Cyclone;
 using Microsoft.Win32;
 using Xunit;
 
-// J13-J15, J17, J18, J21, J22, J24: the Timing, Settings and Help tabs, hiding and the link.
+// The Timing, Settings and Help tabs, hiding and the link.
 public class SettingsTests
 {
     public SettingsTests() => Program.Reset();

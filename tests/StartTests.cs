@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
-// J1, J2, J20, J23, J25: the program's start, its language, exit and what comes back after it.
+// The program's start, its language, exit and what comes back after it.
 public class StartTests
 {
     public StartTests() => Program.Reset();

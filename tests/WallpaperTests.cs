@@ -6,7 +6,7 @@ using Cyclone;
 using Microsoft.Win32;
 using Xunit;
 
-// J11, J16, J19: the wallpaper change, on the timer and at once.
+// The wallpaper change, on the timer and at once.
 public class WallpaperTests
 {
     public WallpaperTests() => Program.Reset();
