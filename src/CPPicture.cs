@@ -115,9 +115,9 @@ class CPPicture : System.IDisposable
 		m_bUsed = bUsed;
 	}
 
-	protected virtual void Dispose(System.Boolean e)
+	protected virtual void Dispose(System.Boolean disposing)
 	{
-		if (e)
+		if (disposing)
 			m_bUsed = false;
 	}
 
